@@ -48,7 +48,7 @@ namespace edycjaObrazow
                     case Effect.Balance:
                         ColorSetup cs = new ColorSetup(orgBmp);
                         cs.ShowDialog();
-                        myBmp = ColorBalance(myBmp, cs.Plus, cs.Minus);
+                        using (Bitmap copy = myBmp) myBmp = ColorBalance(copy, cs.Plus, cs.Minus);
                         cs.Dispose();
                         // ColorBalance makes its own copy and handle from myBmp, so this method's
                         // handle is released here before the early return skips the common cleanup
@@ -73,12 +73,14 @@ namespace edycjaObrazow
                         // from unfiltered neighbours rather than from pixels already changed.
                         blur(hBmp2, hBmp);
                         winAPI.DeleteObject(hBmp2);
+                        orgBmp2.Dispose();
                         break;
                     case Effect.Sharp:
                         orgBmp2 = new Bitmap(orgBmp);
                         hBmp2 = orgBmp2.GetHbitmap();
                         sharp(hBmp2, hBmp);
                         winAPI.DeleteObject(hBmp2);
+                        orgBmp2.Dispose();
                         break;
                     case Effect.BlackWhite:
                         factor = ChooseFactor(ef, myBmp);
@@ -90,6 +92,7 @@ namespace edycjaObrazow
             {               
                 MessageBox.Show(e.Message);               
             }
+            myBmp.Dispose();
             // The native filter writes into the GDI bitmap behind hBmp, not into myBmp, so the
             // result must be read back from the handle; FromHbitmap copies it, which lets the
             // handle be deleted on the next line.
@@ -124,6 +127,7 @@ namespace edycjaObrazow
             {
                 MessageBox.Show(e.Message);
             }
+            myBmp.Dispose();
             myBmp = System.Drawing.Image.FromHbitmap(hBmp);
             winAPI.DeleteObject(hBmp);
             return myBmp;
@@ -145,9 +149,16 @@ namespace edycjaObrazow
         { //załadowanie bitmapy do pamięci
             Bitmap myBmp = new Bitmap(orgBmp);
             IntPtr hBmp = myBmp.GetHbitmap();
-            balance(hBmp, addFactor, subFactor);
-            myBmp = System.Drawing.Image.FromHbitmap(hBmp);
-            winAPI.DeleteObject(hBmp);
+            try
+            {
+                balance(hBmp, addFactor, subFactor);
+                myBmp.Dispose();
+                myBmp = System.Drawing.Image.FromHbitmap(hBmp);
+            }
+            finally
+            {
+                winAPI.DeleteObject(hBmp);
+            }
             return myBmp;
         }
     }
